@@ -8,7 +8,7 @@ public static class Extensions
     /// <summary>
     /// Returns a modulo result with the sign of the divisor
     /// </summary>
-    public static int Mod(int a, int n)
+    public static int Mod(this int a, int n)
     {
         if (n == 0) throw new System.ArgumentOutOfRangeException("n", "(a mod 0) is undefined.");
 

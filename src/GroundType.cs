@@ -1,4 +1,4 @@
-using NWH.WheelController3D.WheelController;
+using static NWH.WheelController3D.WheelController;
 using UnityEngine;
 
 /// <summary>

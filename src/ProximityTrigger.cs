@@ -1,4 +1,3 @@
-using GameModes;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,0 +1,5 @@
+public enum CameraStateEnum
+{
+    None,
+    FollowTheTarget
+}

@@ -1,0 +1,6 @@
+public enum GameOverCasesEnum
+{
+    OutOfFuel,
+    RolledOver,
+    Trigerred
+}

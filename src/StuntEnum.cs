@@ -1,0 +1,5 @@
+public enum StuntEnum
+{
+    FrontFlip,
+    BackFlip
+}

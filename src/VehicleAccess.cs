@@ -1,0 +1,7 @@
+public enum VehicleAccess
+{
+    Locked,
+    Unlocked,
+    Rented,
+    Hidden
+}
