@@ -80,7 +80,7 @@ public class CoinDispenser : MonoBehaviour
     {
         // Values and item types are written into the entries of this list.
         CoinTypeList = itemsSystem.SetTypeList;
-        List<Denomination> denominationList = EconomicsManager.Instance.DenominationList;
+        List<Denomination> denominationList = EconomicsManager.Instance.CalculateCoinsAmount(out _, out _);
         int denominationOffset = 0; // item offset index if denomination is fixed
 
         int maxAmount = CoinTypeList.Count;

@@ -259,10 +259,9 @@ public class DataController : MonoBehaviour
 
     public void UpdateCarDataGrade(CarsEnum CarType, CarComponentsEnum component, int grade)
     {
-        // The level is computed before this grade change is applied.
-        SetCurrentVehicleLevel();
         // grade is added to the current value of the active car's entry, not assigned.
         ChangeCarData(GetCarData(), component, CarType, grade);
+        SetCurrentVehicleLevel();
         SaveGameData();
     }
 

@@ -89,7 +89,7 @@ public class EconomicsManager : MonoBehaviour
     /// <returns>total amout of money</returns>
     public int GetStuntsBonus()
     {
-        List<StuntDetector.Flip> flips = GameManager.Instance.StuntsDetector.FlipList;
+        List<StuntDetector.Flip> flips = GameManager.Instance.StuntsDetector.SavedFlips;
         StuntDetector.Jump jump = GameManager.Instance.StuntsDetector.JumpProps;
 
         int flipRewards = 0;

@@ -72,6 +72,7 @@ public class GameManager : MonoBehaviour
     private void OnCarSpawn(ActiveVehicleProperties props)
     {
         CurrentVehicleProperties = props;
+        props.ActiveVehicleController.FuelRanOut += OnFuelRanOut;
         cameraManager.ConnectWithTarget(props.CurrentCar.transform);
     }
 

@@ -45,6 +45,15 @@ public abstract class MeshDeformable : MonoBehaviour
     /// </summary>
     public abstract void AddDeformingForce(Vector3 point, float force);
 
+    private void Start()
+    {
+        deformingMesh = meshFilter.mesh;
+        originalVertices = deformingMesh.vertices;
+        displacedVertices = deformingMesh.vertices;
+        vertexVelocities = new Vector3[originalVertices.Length];
+        VerticesToDisplace();
+    }
+
 
     protected void VerticesToDisplace()
     {

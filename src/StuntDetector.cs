@@ -153,12 +153,12 @@ public class StuntDetector : MonoBehaviour
         else
         {
             // On landing a completed flip is reported and stored, then replaced by a fresh Flip
-            // that has default Precision and AngleThreshold rather than the values from FlipList.
+            // of the same name, Precision and AngleThreshold.
             if (BackFlip.IsDone)
             {
                 FlipDoneEvent?.Invoke(BackFlip);
                 SavedFlips.Add(BackFlip);
-                BackFlip = new Flip();
+                BackFlip = new Flip { StuntName = BackFlip.StuntName, Precision = BackFlip.Precision, AngleThreshold = BackFlip.AngleThreshold };
             }
             else
             {
@@ -170,7 +170,7 @@ public class StuntDetector : MonoBehaviour
             {
                 FlipDoneEvent?.Invoke(FrontFlip);
                 SavedFlips.Add(FrontFlip);
-                FrontFlip = new Flip();
+                FrontFlip = new Flip { StuntName = FrontFlip.StuntName, Precision = FrontFlip.Precision, AngleThreshold = FrontFlip.AngleThreshold };
             }
             else
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Garage;
 using ScriptableObjects;
 using UnityEngine;
@@ -33,6 +34,7 @@ namespace UI.Garage
         void Awake()
         {          
             upgradeButtons = GetComponentsInChildren<UpgradeButton>();
+            downgradeButtons = GetComponentsInChildren<Button>(true).Except(upgradeButtons.Select(b => b.button)).ToArray();
         }
 
 
