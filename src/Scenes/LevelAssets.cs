@@ -183,6 +183,10 @@ public static class LevelAssets
             Inspector.Set(fuelNitro, "itemsDetector", g.AddComponent<ItemsDetector>());
             g.AddComponent<CarType>().type = type;
             g.AddComponent<Drive>();
+            // Presses the water and the plants
+            MeshDeformer deformer = g.AddComponent<MeshDeformer>();
+            Inspector.Set(deformer, "rb", rb);
+            deformer.ScanLayer = (1 << Scenery.WaterLayer) | (1 << Scenery.PlantsLayer);
             GameObject seat = new GameObject("ManSpawner");
             seat.transform.SetParent(g.transform, false);
             seat.transform.localPosition = new Vector3(0, 1, -0.3f);

@@ -18,16 +18,7 @@ public static class LevelSceneBuilder
         cameraObject.AddComponent<CameraManager>();
 
         new GameObject("InputManager").AddComponent<InputManager>();
-        EconomicsManager economics = new GameObject("EconomicsManager").AddComponent<EconomicsManager>();
-        economics.Reward = 500;
-        economics.DenominationList = new List<Denomination>
-        {
-            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.3f, Value = 10 },
-            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.3f, Value = 50 },
-            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.4f, Value = 100 },
-            new Denomination { denomination = ConsumableItemsEnum.Nitro, Percent = 0f, Value = 5 }
-        };
-        economics.Stunts = new StuntRewards();
+        MainScene.Economics();
 
         GameObject track = new GameObject("TrackRoot");
         TrackRoot trackRoot = track.AddComponent<TrackRoot>();

@@ -19,17 +19,7 @@ public static class MainScene
         data.СarProps = GarageAssets.Cars;
         data.TrackSegments = LevelAssets.Tracks;
 
-        EconomicsManager economics = new GameObject("EconomicsManager").AddComponent<EconomicsManager>();
-        economics.Reward = 500;
-        economics.DenominationList = new List<Denomination>
-        {
-            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.3f, Value = 10 },
-            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.3f, Value = 50 },
-            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.4f, Value = 100 },
-            // Only fixed spawn points take it: its Value is the nitro's seconds.
-            new Denomination { denomination = ConsumableItemsEnum.Nitro, Percent = 0f, Value = 5 }
-        };
-        economics.Stunts = new StuntRewards();
+        Economics();
 
         new GameObject("InputManager").AddComponent<InputManager>();
 
@@ -42,6 +32,23 @@ public static class MainScene
         camera.AddComponent<CameraAdjuster>();
 
         Scenery.AddToMain();
+    }
+
+    // Coins, their denominations and the stunt rewards; the level played alone holds one too.
+    internal static EconomicsManager Economics()
+    {
+        EconomicsManager economics = new GameObject("EconomicsManager").AddComponent<EconomicsManager>();
+        economics.Reward = 500;
+        economics.DenominationList = new List<Denomination>
+        {
+            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.3f, Value = 10 },
+            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.3f, Value = 50 },
+            new Denomination { denomination = ConsumableItemsEnum.Coin, Percent = 0.4f, Value = 100 },
+            // Only fixed spawn points take it: its Value is the nitro's seconds.
+            new Denomination { denomination = ConsumableItemsEnum.Nitro, Percent = 0f, Value = 5 }
+        };
+        economics.Stunts = new StuntRewards();
+        return economics;
     }
 
     internal static GameObject Child(string name, Transform parent)

@@ -60,18 +60,6 @@ public static class Scenery
         GameObject plants = Solid("Plants", null, new Vector3(0f, 0f, 75f), Grid(10), plain);
         plants.layer = PlantsLayer;
         Deformable(plants.AddComponent<MeshDeformablePlants>(), 0.5f);
-        // The track cars carry the MeshDeformer that presses the water and the plants.
-        foreach (ScriptableObjects.CarProperties car in GarageAssets.Cars.carProperties)
-        {
-            GameObject prefab = car.trackPrefab;
-            if (prefab != null && !prefab.GetComponent<MeshDeformer>())
-            {
-                MeshDeformer deformer = prefab.AddComponent<MeshDeformer>();
-                Inspector.Set(deformer, "rb", prefab.GetComponent<Rigidbody>());
-                deformer.ScanLayer = (1 << WaterLayer) | (1 << PlantsLayer);
-            }
-        }
-
         Material glass = new Material(Shader.Find("Semitransparent")) { name = "Glass" };
         glass.SetFloat("_Opacity", 1f);
         Semitransparent see = Solid("Semitransparent", null, new Vector3(0f, 2f, 95f), Cube(2f), glass).AddComponent<Semitransparent>();
