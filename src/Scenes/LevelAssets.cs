@@ -57,9 +57,7 @@ public static class LevelAssets
 
     static GameObject Box(string name, Transform parent, Vector3 position, Vector3 scale)
     {
-        GameObject box = new GameObject(name);
-        box.transform.SetParent(parent, false);
-        box.transform.localPosition = position;
+        GameObject box = Scenery.Child(name, parent, position);
         box.transform.localScale = scale;
         box.AddComponent<BoxCollider>();
         box.AddComponent<MeshFilter>().sharedMesh = new Mesh();
@@ -121,9 +119,7 @@ public static class LevelAssets
 
     static GameObject Part(string name, Transform parent, Vector3 position)
     {
-        GameObject part = new GameObject(name);
-        part.transform.SetParent(parent, false);
-        part.transform.localPosition = position;
+        GameObject part = Scenery.Child(name, parent, position);
         part.AddComponent<Rigidbody>().mass = 10;
         return part;
     }
@@ -143,20 +139,14 @@ public static class LevelAssets
             g.AddComponent<CenterOfMass>().centerOfMassOffset = new Vector3(0, 0.6f, 0);
             GameObject body = Box("Body", g.transform, new Vector3(0, 0.9f, 0), new Vector3(1.8f, 1, 4));
             body.layer = CarLayer;
-            GameObject roof = new GameObject("Roof");
-            roof.transform.SetParent(g.transform, false);
-            roof.transform.localPosition = new Vector3(0, 0.8f, 0);
+            GameObject roof = Scenery.Child("Roof", g.transform, new Vector3(0, 0.8f, 0));
             roof.AddComponent<GameOverDetector>().ScanLayers = 1;
             foreach (string wheel in new[] { "FrontLeft", "FrontRight", "RearLeft", "RearRight" })
             {
-                GameObject w = new GameObject("Wheel" + wheel);
-                w.transform.SetParent(g.transform, false);
-                w.transform.localPosition = new Vector3(wheel.Contains("Left") ? -0.9f : 0.9f, 0.4f, wheel.StartsWith("Front") ? 1.3f : -1.3f);
+                GameObject w = Scenery.Child("Wheel" + wheel, g.transform, new Vector3(wheel.Contains("Left") ? -0.9f : 0.9f, 0.4f, wheel.StartsWith("Front") ? 1.3f : -1.3f));
                 WheelController wc = w.AddComponent<WheelController>();
                 w.AddComponent<GroundTypeDetector>();
-                GameObject debris = new GameObject("Debris");
-                debris.transform.SetParent(w.transform, false);
-                debris.AddComponent<WheelDebris>().debrisParticlesPrefab = particles;
+                Scenery.Child("Debris", w.transform, Vector3.zero).AddComponent<WheelDebris>().debrisParticlesPrefab = particles;
                 if (wheel.Contains("Right"))
                 {
                     vc.axles.Add(new Axle { rightWheel = new Wheel { wheelController = wc } });
@@ -187,9 +177,7 @@ public static class LevelAssets
             MeshDeformer deformer = g.AddComponent<MeshDeformer>();
             Inspector.Set(deformer, "rb", rb);
             deformer.ScanLayer = (1 << Scenery.WaterLayer) | (1 << Scenery.PlantsLayer);
-            GameObject seat = new GameObject("ManSpawner");
-            seat.transform.SetParent(g.transform, false);
-            seat.transform.localPosition = new Vector3(0, 1, -0.3f);
+            GameObject seat = Scenery.Child("ManSpawner", g.transform, new Vector3(0, 1, -0.3f));
             ManSpawner man = seat.AddComponent<ManSpawner>();
             Inspector.Set(man, "manPrefab", driver);
             Inspector.Set(man, "hideLegs", true);

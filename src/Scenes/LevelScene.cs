@@ -22,9 +22,7 @@ public static class LevelSceneBuilder
 
         GameObject track = new GameObject("TrackRoot");
         TrackRoot trackRoot = track.AddComponent<TrackRoot>();
-        GameObject loader = new GameObject("TrackSegmentsLoader");
-        loader.transform.SetParent(track.transform, false);
-        loader.AddComponent<TrackSegmentsLoader>().TrackSegments = LevelAssets.Tracks;
+        Scenery.Child("TrackSegmentsLoader", track.transform, Vector3.zero).AddComponent<TrackSegmentsLoader>().TrackSegments = LevelAssets.Tracks;
 
         GameManager gameManager = new GameObject("GameManager").AddComponent<GameManager>();
         gameManager.trackIndex = 1;
@@ -77,9 +75,7 @@ public static class LevelSceneBuilder
         for (int i = 0; i < 40; i++)
         {
             float z = 15 + 10 * i;
-            SetItemType point = new GameObject("SpawnPoint" + i).AddComponent<SetItemType>();
-            point.transform.SetParent(itemsObject.transform, false);
-            point.transform.localPosition = new Vector3(0, z < LevelAssets.SegmentLength - 20 ? 1 : 1 - LevelAssets.DropHeight, z);
+            SetItemType point = Scenery.Child("SpawnPoint" + i, itemsObject.transform, new Vector3(0, z < LevelAssets.SegmentLength - 20 ? 1 : 1 - LevelAssets.DropHeight, z)).AddComponent<SetItemType>();
             point.ItemTypeEnum = ConsumableItemsEnum.Coin;
             point.Value = 10;
             if (i == 6 || i == 20)

@@ -53,9 +53,7 @@ public static class MainScene
 
     internal static GameObject Child(string name, Transform parent)
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
+        return Scenery.Child(name, parent, Vector3.zero);
     }
 
     internal static Text Label(string name, Transform parent, string text)
