@@ -103,7 +103,6 @@ namespace NWH.VehiclePhysics
                 // finds its surface and a wheel of a car on its roof finds none
                 wc.isGrounded = Physics.Raycast(wc.transform.position + transform.up * wc.radius, -transform.up, out RaycastHit hit, 2 * wc.radius + GroundMargin);
                 wc.wheelHit.collider = hit.collider;
-                wc.wheelHit.point = hit.point;
                 Touch(hit, wc.isGrounded, 2 * wc.radius - hit.distance, contacts, ref lift);
             }
             Vector3 com = vehicleRigidbody.worldCenterOfMass;

@@ -20,7 +20,6 @@ namespace NWH.WheelController3D
         public class WheelHit
         {
             public Collider collider;
-            public Vector3 point;
         }
 
         public class FrictionPreset

@@ -1,5 +1,4 @@
 // Stand-in for TextMeshPro's TMP_Text and TextMeshProUGUI: plain, enough for the game's code to run.
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 

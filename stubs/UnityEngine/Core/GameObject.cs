@@ -30,8 +30,6 @@ namespace UnityEngine
         public bool isStatic { get; set; }
         public bool activeSelf => self;
         public bool activeInHierarchy => self && (transform.p == null || transform.p.go.activeInHierarchy);
-        public Scene scene => new Scene(sd);
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -86,9 +84,9 @@ namespace UnityEngine
             return l.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            var a = GetComponentsInChildren<T>(includeInactive);
+            var a = GetComponentsInChildren<T>();
             return a.Length > 0 ? a[0] : default;
         }
 
@@ -111,8 +109,6 @@ namespace UnityEngine
             foreach (var k in g.transform.kids) Collect(k.go, l, inactive);
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             foreach (var c in comps.ToArray())
@@ -126,32 +122,18 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string tag) => go.tag == tag;
-        public Component GetComponent(Type type) => go.GetComponent(type);
+        public string tag => go.tag;
         public T GetComponent<T>() => go.GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
     {
         internal bool en = true;
 
-        public bool enabled
-        {
-            get => en;
-            set
-            {
-                if (en == value) return;
-                en = value;
-                if (this is MonoBehaviour b) Host.EnabledChanged(b);
-            }
-        }
-
-        public bool isActiveAndEnabled => en && go != null && go.activeInHierarchy;
+        public bool enabled => en;
     }
 }

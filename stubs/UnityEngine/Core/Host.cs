@@ -144,18 +144,6 @@ namespace UnityEngine
             Call(b, "OnDisable");
         }
 
-        internal static void EnabledChanged(MonoBehaviour b)
-        {
-            if (Object.IsNull(b) || b.go.isAsset || !b.go.activeInHierarchy) return;
-            if (Defer > 0) Pending.Add(b);
-            else if (b.en) Wake(b);
-            else if (b.onEnabled)
-            {
-                b.onEnabled = false;
-                Call(b, "OnDisable");
-            }
-        }
-
         static void StopAll(MonoBehaviour b)
         {
             foreach (var c in Coroutines)

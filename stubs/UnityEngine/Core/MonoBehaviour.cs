@@ -16,11 +16,6 @@ namespace UnityEngine
                 if (c.owner == this && c.root == routine) c.done = true;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
         public void Invoke(string methodName, float time)
         {
             Host.Invokes.Add((this, methodName, Time.now + time));

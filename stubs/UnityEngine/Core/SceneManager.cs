@@ -7,7 +7,7 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         internal string name;
-        internal int index, handle;
+        internal int index;
         internal bool loaded = true;
     }
 
@@ -19,18 +19,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData d) { this.d = d; }
         public string name => d?.name;
         public int buildIndex => d == null ? -1 : d.index;
-        public int handle => d == null ? 0 : d.handle;
         public bool isLoaded => d != null && d.loaded;
-        public bool IsValid() => d != null;
-        public GameObject[] GetRootGameObjects()
-        {
-            var d = this.d;
-            return Host.Objects.FindAll(g => !g.dead && g.sd == d && g.transform.p == null).ToArray();
-        }
-        public static bool operator ==(Scene a, Scene b) => a.d == b.d;
-        public static bool operator !=(Scene a, Scene b) => a.d != b.d;
-        public override bool Equals(object other) => other is Scene s && s.d == d;
-        public override int GetHashCode() => handle;
     }
 
     public static class SceneManager
@@ -39,7 +28,6 @@ namespace UnityEngine.SceneManagement
         internal static readonly List<SceneData> Loaded = new List<SceneData>();
         internal static readonly List<(AsyncOperation op, Action run)> Ops = new List<(AsyncOperation, Action)>();
         internal static SceneData Active;
-        static int handles;
 
         public static int sceneCount => Loaded.Count;
         public static Scene GetActiveScene() => new Scene(Active);
@@ -54,7 +42,7 @@ namespace UnityEngine.SceneManagement
 
         internal static SceneData Target()
         {
-            if (Active == null) Loaded.Add(Active = new SceneData { name = "Untitled", index = -1, handle = ++handles });
+            if (Active == null) Loaded.Add(Active = new SceneData { name = "Untitled", index = -1 });
             return Active;
         }
 
@@ -68,7 +56,6 @@ namespace UnityEngine.SceneManagement
         static int IndexOf(string name) => BuildList.FindIndex(s => s.name == name);
 
         public static void LoadScene(string sceneName) => LoadSceneAsync(IndexOf(sceneName), LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
@@ -87,12 +74,9 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => Unload(Loaded.Find(s => s.index == sceneBuildIndex));
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => Unload(Loaded.Find(s => s.name == sceneName));
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => Unload(scene.isLoaded ? scene.d : null);
-
-        static AsyncOperation Unload(SceneData d)
+        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
         {
+            var d = Loaded.Find(s => s.index == sceneBuildIndex);
             if (d == null) return null;
             Drop(d, false);
             var op = new AsyncOperation();
@@ -117,7 +101,7 @@ namespace UnityEngine.SceneManagement
         {
             if (single)
                 foreach (var s in Loaded.ToArray()) Drop(s, true);
-            var d = new SceneData { name = BuildList[index].name, index = index, handle = ++handles };
+            var d = new SceneData { name = BuildList[index].name, index = index };
             Loaded.Add(d);
             var prev = Active;
             Active = d;

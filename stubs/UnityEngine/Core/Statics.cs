@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float fixedDeltaTime => 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => fixedDeltaTime * timeScale;
-        public static float time => (float)now;
         public static float realtimeSinceStartup => (float)real;
 
         internal static void Tick()

@@ -30,18 +30,6 @@ namespace UnityEngine.Events
                 (runtimeCalls ??= new List<UnityAction>()).Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_PersistentCalls.RemoveAll(p => ReferenceEquals(p.target, call.Target) && p.methodName == call.Method.Name);
-            runtimeCalls?.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_PersistentCalls.Clear();
-            runtimeCalls?.Clear();
-        }
-
         public void Invoke()
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

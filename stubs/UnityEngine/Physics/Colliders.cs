@@ -94,7 +94,5 @@ namespace UnityEngine
         internal Collider m_Collider;
 
         public Collider collider => m_Collider;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's joints: plain, enough for the game's code to run (a jointed body follows its connectedBody).
-using System;
 
 namespace UnityEngine
 {

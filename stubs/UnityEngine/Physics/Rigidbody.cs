@@ -5,10 +5,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Acceleration = 5
     }
 
     [Flags]
@@ -20,10 +17,7 @@ namespace UnityEngine
         FreezePositionZ = 8,
         FreezeRotationX = 16,
         FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotationZ = 64
     }
 
     public class Rigidbody : Component
@@ -39,15 +33,15 @@ namespace UnityEngine
         [SerializeField] RigidbodyConstraints m_Constraints;
         [SerializeField] Vector3 m_Velocity, m_AngularVelocity;
         [SerializeField] bool sleeping;
-        // Pending forces as velocity change per second (force) and at once (impulse).
-        internal Vector3 force, impulse, torque, angularImpulse;
+        // Pending forces as velocity change per second.
+        internal Vector3 force, torque;
         // Pose after the last step, so a parent's motion does not drag a free body along.
         internal bool simInit;
         internal Vector3 simLocalPos, simWorldPos;
         internal Quaternion simLocalRot, simWorldRot;
 
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; sleeping = false; } }
-        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; sleeping = false; } }
+        public bool isKinematic => m_IsKinematic;
         public RigidbodyConstraints constraints { get { return m_Constraints; } set { m_Constraints = value; sleeping = false; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; sleeping = false; } }
         public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; sleeping = false; } }
@@ -59,42 +53,17 @@ namespace UnityEngine
             m_Velocity = m_AngularVelocity = Vector3.zero;
         }
 
-        public bool IsSleeping() => sleeping;
-
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 f)
         {
             sleeping = false;
-            switch (mode)
-            {
-                case ForceMode.Force: force += f / mass; break;
-                case ForceMode.Acceleration: force += f; break;
-                case ForceMode.Impulse: impulse += f / mass; break;
-                default: impulse += f; break;
-            }
+            force += f / mass;
         }
 
-        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
+        // The game only gives torque as an acceleration.
+        public void AddTorque(Vector3 t, ForceMode mode)
         {
             sleeping = false;
-            bool perMass = mode == ForceMode.Force || mode == ForceMode.Impulse;
-            Vector3 a = perMass ? ApplyInverseInertia(t) : t;
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
-                torque += a;
-            else
-                angularImpulse += a;
-        }
-
-        // Inertia of a solid box the size of the body's colliders (a unit cube without any).
-        Vector3 ApplyInverseInertia(Vector3 t)
-        {
-            Vector3 s = Vector3.one;
-            Bounds b;
-            if (Physics.BodyBounds(this, out b))
-                s = Vector3.Max(b.size, Vector3.one * 0.1f);
-            Vector3 inertia = new Vector3(s.y * s.y + s.z * s.z, s.x * s.x + s.z * s.z, s.x * s.x + s.y * s.y) * (mass / 12f);
-            Quaternion q = transform.rotation;
-            Vector3 local = Quaternion.Inverse(q) * t;
-            return q * new Vector3(local.x / inertia.x, local.y / inertia.y, local.z / inertia.z);
+            torque += t;
         }
 
         internal void Integrate(float dt)
@@ -107,8 +76,8 @@ namespace UnityEngine
             }
             if (!sleeping)
             {
-                Vector3 v = m_Velocity + (force + (m_UseGravity ? Physics.gravity : Vector3.zero)) * dt + impulse;
-                Vector3 w = m_AngularVelocity + torque * dt + angularImpulse;
+                Vector3 v = m_Velocity + (force + (m_UseGravity ? Physics.gravity : Vector3.zero)) * dt;
+                Vector3 w = m_AngularVelocity + torque * dt;
                 v *= Mathf.Clamp01(1f - drag * dt);
                 w *= Mathf.Clamp01(1f - angularDrag * dt);
                 RigidbodyConstraints c = m_Constraints;
@@ -128,7 +97,7 @@ namespace UnityEngine
                     t.rotation = (Quaternion.AngleAxis(angle, w.normalized) * t.rotation).normalized;
                 t.position = com - t.rotation * centerOfMass;
             }
-            force = impulse = torque = angularImpulse = Vector3.zero;
+            force = torque = Vector3.zero;
         }
 
         // A body held by a joint moves rigidly with the body it is connected to.
@@ -147,7 +116,7 @@ namespace UnityEngine
             m_Velocity = other.m_Velocity + Vector3.Cross(other.m_AngularVelocity, t.position - other.worldCenterOfMass);
             m_AngularVelocity = other.m_AngularVelocity;
             sleeping = other.sleeping;
-            force = impulse = torque = angularImpulse = Vector3.zero;
+            force = torque = Vector3.zero;
         }
 
         internal void Rest()

@@ -5,29 +5,17 @@ namespace UnityEngine
 {
     public enum CameraClearFlags
     {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        Skybox = 1
     }
 
     public enum CameraType
     {
-        Game = 1,
-        SceneView = 2,
-        Preview = 4,
-        VR = 8,
-        Reflection = 16
+        Game = 1
     }
 
     public enum RenderingPath
     {
-        UsePlayerSettings = -1,
-        VertexLit = 0,
-        Forward = 1,
-        DeferredLighting = 2,
-        DeferredShading = 3
+        UsePlayerSettings = -1
     }
 
     public class Camera : Behaviour

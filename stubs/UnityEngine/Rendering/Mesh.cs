@@ -1,5 +1,4 @@
 // Stand-in for Unity's Mesh, CombineInstance and MeshFilter: plain, enough for the game's code to run.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -46,7 +45,7 @@ namespace UnityEngine
             set { m_Triangles = (int[])value.Clone(); }
         }
 
-        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+        public Bounds bounds => m_Bounds;
 
         public void Clear()
         {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Renderer, MeshRenderer, LineRenderer, Material, Shader and textures: plain, enough for the game's
 // code to run. Nothing is drawn; materials hold named colours and floats, the shader its globals.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,25 +8,8 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material sharedMaterial;
-        [SerializeField] bool instanced;
 
-        public Material material
-        {
-            get
-            {
-                if (!instanced && sharedMaterial != null)
-                {
-                    sharedMaterial = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
-                    instanced = true;
-                }
-                return sharedMaterial;
-            }
-            set
-            {
-                sharedMaterial = value;
-                instanced = true;
-            }
-        }
+        public Material material { set { sharedMaterial = value; } }
 
         // The world box around the mesh of this object's MeshFilter.
         public Bounds bounds
@@ -65,8 +47,6 @@ namespace UnityEngine
         [SerializeField] Vector3[] positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
 
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class Material : Object
@@ -78,14 +58,6 @@ namespace UnityEngine
         public Material(Shader shader)
         {
             this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
         }
 
         public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default(Color);
@@ -108,9 +80,7 @@ namespace UnityEngine
         }
 
         public static void SetGlobalColor(string name, Color value) { globalColors[name] = value; }
-        public static Color GetGlobalColor(string name) => globalColors.TryGetValue(name, out Color c) ? c : default(Color);
         public static void SetGlobalFloat(string name, float value) { globalFloats[name] = value; }
-        public static float GetGlobalFloat(string name) => globalFloats.TryGetValue(name, out float f) ? f : 0f;
     }
 
     public class Texture : Object
