@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 // The level: camera, track, car spawner, stunts, pickups, death zone and its UI, as the scene holds
@@ -46,11 +45,7 @@ public static class LevelSceneBuilder
         deathZone.transform.position = new Vector3(0, -32, (LevelAssets.PitStart + LevelAssets.PitEnd + 20) / 2);
         deathZone.transform.localScale = new Vector3(20, 16, LevelAssets.PitEnd + 20 - LevelAssets.PitStart);
         deathZone.AddComponent<BoxCollider>().isTrigger = true;
-        EventOnTrigger onTrigger = deathZone.AddComponent<EventOnTrigger>();
-        Inspector.Set(onTrigger, "triggerMask", (LayerMask)(1 << LevelAssets.CarLayer));
-        UnityEvent events = new UnityEvent();
-        events.AddListener(gameManager.GameOverFromTrigger);
-        Inspector.Set(onTrigger, "events", events);
+        Scenery.OnCarEnters(deathZone, gameManager.GameOverFromTrigger);
 
         // Last, so the others' Start have subscribed to the spawn when it spawns the car played alone
         GameObject spawnerObject = new GameObject("CarSpawner");

@@ -35,9 +35,7 @@ public static class Scenery
         GameObject gate = new GameObject("SceneryGate");
         gate.transform.position = new Vector3(0f, 1f, 0f);
         Trigger(gate, new Vector3(20f, 6f, 6f));
-        EventOnTrigger onGate = gate.AddComponent<EventOnTrigger>();
-        Inspector.Set(onGate, "triggerMask", (LayerMask)(1 << LevelAssets.CarLayer));
-        Inspector.Set(onGate, "events", Event(() => proximity.SetActive(true)));
+        OnCarEnters(gate, () => proximity.SetActive(true));
 
         GameObject randoms = new GameObject("RandomObjects");
         randoms.transform.position = new Vector3(0f, 0f, 60f);
@@ -135,6 +133,14 @@ public static class Scenery
         box.isTrigger = true;
         box.size = size;
         return box;
+    }
+
+    // An EventOnTrigger on go that runs action when the car drives into its trigger.
+    internal static void OnCarEnters(GameObject go, UnityAction action)
+    {
+        EventOnTrigger onTrigger = go.AddComponent<EventOnTrigger>();
+        Inspector.Set(onTrigger, "triggerMask", (LayerMask)(1 << LevelAssets.CarLayer));
+        Inspector.Set(onTrigger, "events", Event(action));
     }
 
     static UnityEvent Event(UnityAction action)
