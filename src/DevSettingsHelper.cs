@@ -20,6 +20,12 @@ public class DevSettingsHelper : MonoBehaviour
             GameManager.Instance.Spawner.VehicleInstantiatedEvent += OnVehicleInstantiated;
     }
 
+    private void OnDisable()
+    {
+        if (SceneController.Instance == null)
+            GameManager.Instance.Spawner.VehicleInstantiatedEvent -= OnVehicleInstantiated;
+    }
+
     private void OnVehicleInstantiated(ActiveVehicleProperties obj)
     {
         StartCoroutine(ApplyGrade(.1f));

@@ -157,8 +157,8 @@ public class EconomicsManager : MonoBehaviour
         // the sorted order.
         DenominationList = DenominationList.OrderBy(arg1 => arg1.Value).ToList();
 
-        // When even the smallest value is below the rest, all zeros are returned.
-        if (DenominationList[0].Value < rest)
+        // When the rest is below even the smallest value, all zeros are returned.
+        if (Mathf.Abs(rest) < DenominationList[0].Value)
         {
             for (int i = 0; i < restDenominations.Length; i++)
             {
@@ -170,7 +170,7 @@ public class EconomicsManager : MonoBehaviour
         int index = DenominationList.Count - 1;
         if (rest > 0) // Spawned coins are less than the total amount
         {
-            while (rest > 0)
+            while (rest >= DenominationList[0].Value)
             {
                 if (rest >= DenominationList[index].Value)
                 {

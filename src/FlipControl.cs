@@ -56,11 +56,11 @@ public class FlipControl
                     rb.AddTorque(rb.transform.right * input * -1 * Time.deltaTime, ForceMode.Acceleration);
                 }
             }
+        }
 
-            if (GameManager.Instance.WheelsGroundedCount > 0)
-            {
-                timer = TimeLeftBeforeFlip;
-            }
+        if (GameManager.Instance.WheelsGroundedCount > 0)
+        {
+            timer = TimeLeftBeforeFlip;
         }
     }
 }

@@ -57,8 +57,8 @@ public class GyroCameraLevels : MonoBehaviour
         {
             return ;
         }
-        // The GameOverEvent subscription is not removed here.
         adjuster.CameraConfiguredEvent -= OnCameraConfigured;
+        GameManager.Instance.GameOverEvent -= OnGameOver;
     }
 
     bool EnableGyro()

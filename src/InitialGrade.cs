@@ -17,6 +17,11 @@ public class InitialGrade : MonoBehaviour
         if(SceneController.Instance == null) // if gameplay scene is being debug, that means that the gamemanager is already initialized
         GameManager.Instance.Spawner.VehicleInstantiatedEvent += OnVehicleInstantiated; // gameplay scene is accessed from the main scene - delay for vehicle instantiation
     }
+    private void OnDestroy()
+    {
+        if(SceneController.Instance == null)
+        GameManager.Instance.Spawner.VehicleInstantiatedEvent -= OnVehicleInstantiated;
+    }
     private void OnVehicleInstantiated(ActiveVehicleProperties obj)
     {
         // The payload is not used. The car is read from GameManager after a fixed 0.1 s wait for

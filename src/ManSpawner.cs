@@ -95,9 +95,9 @@ public class ManSpawner : SerializedMonoBehaviour
             Transform[] transforms = GetComponentsInChildren<Transform>();
             for (int i = 0; i < transforms.Length; i++)
             {
-                // Transforms with no saved entry get the default quaternion value.
-                humanPose.TryGetValue(transforms[i].name, out Quaternion value);
-                transforms[i].localRotation = value;
+                // Transforms with no saved entry keep their rotation.
+                if (humanPose.TryGetValue(transforms[i].name, out Quaternion value))
+                    transforms[i].localRotation = value;
             }
         }
     }

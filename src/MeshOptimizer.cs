@@ -73,7 +73,7 @@ using UnityEngine;
     /// </summary>
     public void ShowMeshes()
     {
-        var filters = GetComponentsInChildren<MeshFilter>();
+        var filters = GetComponentsInChildren<MeshFilter>(true);
         Material myMaterial = GetComponent<MeshRenderer>().sharedMaterial;
         for (var i = 0; i < filters.Length; i++)
         {
@@ -81,6 +81,7 @@ using UnityEngine;
                 myMaterial == filters[i].GetComponent<MeshRenderer>().sharedMaterial &&
                 filters[i].sharedMesh != null)
             {
+                filters[i].gameObject.SetActive(true);
                 filters[i].gameObject.GetComponent<MeshRenderer>().enabled = true;
             }
         }

@@ -20,10 +20,10 @@ public class Ruler : MonoBehaviour
     }
     void OnDrawGizmos()
     {
-        Gizmos.color = new Color(255, 180, 20);
+        Gizmos.color = new Color32(255, 180, 20, 255);
         Gizmos.DrawSphere(A, 1);
 
-        Gizmos.color = new Color(255, 180, 20);
+        Gizmos.color = new Color32(255, 180, 20, 255);
         Gizmos.DrawSphere(B, 1);
     }
 }

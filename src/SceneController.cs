@@ -49,6 +49,7 @@ public class SceneController : MonoBehaviour
         // Start fully covered so the first scene loads behind the fader, then fade in.
         FaderCanvasGroup.alpha = 1f;
         yield return StartCoroutine(LoadSceneAndSetActive(FirstScene));        
+        CurrentScene = FirstScene;
         if (AfterSceneLoad != null)
         {
             AfterSceneLoad.Invoke(FirstScene);
@@ -134,9 +135,9 @@ public class SceneController : MonoBehaviour
             yield return null;
         }
 
-        isFading = false;
-        // Input behind the fader is blocked only while fading.
-        FaderCanvasGroup.blocksRaycasts = false;
+        // Requests and input behind the fader stay blocked while it covers the screen.
+        isFading = finalAlpha > 0f;
+        FaderCanvasGroup.blocksRaycasts = isFading;
     }
 
     public void RestartScene()

@@ -57,9 +57,9 @@ public class SleepyRidgidbodyParent : MonoBehaviour
 
     private void OnTriggerEnter(Collider collider)
     {
-        // Needs an attached rigidbody on the entering collider. The mask test passes only when the
+        // A collider without an attached rigidbody is ignored. The mask test passes only when the
         // collider's layer bit is already set in collisionMask.
-        if (!destroyed && !waiting && Vector3.Magnitude(collider.attachedRigidbody.velocity) >= velosityThreshold &&
+        if (!destroyed && !waiting && collider.attachedRigidbody != null && Vector3.Magnitude(collider.attachedRigidbody.velocity) >= velosityThreshold &&
             collisionMask == (collisionMask | (1 << collider.gameObject.layer)))
         {
             if (delay > 0.01f)

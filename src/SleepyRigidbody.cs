@@ -35,7 +35,9 @@ public class SleepyRigidbody : MonoBehaviour
     [ExecuteInEditMode]
     private void Awake()
     {
-        // Needs rb to have been filled by FindRigidbody beforehand, or this throws.
+        // Finds rb here when FindRigidbody has not been pressed yet.
+        if (rb == null)
+            rb = GetComponent<Rigidbody>();
         rb.Sleep();
 
         if (colliders == null || colliders.Length == 0)

@@ -46,8 +46,7 @@ public class StuntDetector : MonoBehaviour
 
     IEnumerator StuntDetecting()
     {
-        // Runs once per frame for the life of this object; each spawn starts another loop without
-        // stopping the previous one.
+        // Runs once per frame for the life of this object; each spawn stops the previous loop.
         while (true)
         {
             // Jump runs before flip so that both read the same grounded state in one frame.
@@ -63,6 +62,7 @@ public class StuntDetector : MonoBehaviour
     {
         carProps = props;
         this.rb = carProps.ActiveVehicleController.vehicleRigidbody;
+        StopAllCoroutines();
         StartCoroutine(StuntDetecting());
     }
 

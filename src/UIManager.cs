@@ -31,9 +31,8 @@ public class UIManager : MonoBehaviour
 
         if (DataController.Instance != null)
         {
-            // Always reads track slot 1, whatever track is loaded; throws if TrackSaves has fewer
-            // than two entries.
-            maxDistance = (int)DataController.Instance.GameData.TrackSaves[1].maxDistance;
+            // Reads the loaded track's slot.
+            maxDistance = (int)DataController.Instance.GameData.TrackSaves[GManager.trackIndex].maxDistance;
         }
 
         // A best distance of zero means none recorded, so the label is hidden.

@@ -54,8 +54,8 @@ public class UnlockVehicle : MonoBehaviour
         priceBackgroundRent.color = dc.GameData.Coins >= dc.GetCurrentCarProperties().RentPrice ? priceBackgroundNormal : priceBackgroundDisabled;
         priceBackground.color = dc.GameData.Coins >= dc.GetCurrentCarProperties().price ? priceBackgroundNormal : priceBackgroundDisabled;
 
-        // A rented car cannot be rented again.
-        rentButton.interactable = dc.GetCarData().Access == VehicleAccess.Rented ? false : true;
+        // Only a locked car can be rented.
+        rentButton.interactable = dc.GetCarData().Access == VehicleAccess.Locked;
     }
     
     private void OnCarSpawn(CarProperties props)

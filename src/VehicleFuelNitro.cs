@@ -20,6 +20,9 @@ public class VehicleFuelNitro : MonoBehaviour
 
     private void OnEnable()
     {
+        // OnEnable runs before Start, so the detector is looked up here too
+        if (itemsDetector == null)
+            itemsDetector = GetComponent<ItemsDetector>();
         // subscribe to event when item is dropped by the vehicle
         if (itemsDetector != null)
         {

@@ -85,6 +85,8 @@ namespace Garage
         private void OnVehicleChanged(CarProperties props)
         {
             var newColorScheme = GetColorScheme();
+
+            UpdateParticles(newColorScheme);
             
             // On a car change the car's stored scheme is applied without a fade.
             StopThenStartCoroutine(ref updateMaterials, UpdateMaterials(newColorScheme, colorChangeDelay, false));

@@ -170,7 +170,7 @@ public static class LevelAssets
             g.AddComponent<CarGravity>().UseGravity = true;
             VehicleFuelNitro fuelNitro = g.AddComponent<VehicleFuelNitro>();
             Inspector.Set(fuelNitro, "vehicleController", vc);
-            Inspector.Set(fuelNitro, "itemsDetector", g.AddComponent<ItemsDetector>());
+            g.AddComponent<ItemsDetector>();
             g.AddComponent<CarType>().type = type;
             g.AddComponent<Drive>();
             // Presses the water and the plants

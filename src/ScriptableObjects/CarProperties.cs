@@ -31,9 +31,9 @@ namespace ScriptableObjects
 
         public List<CarComponentsEnum> GetComponentList()
         {
-            // Returns null, not an empty list, so callers must check for null.
+            // Returns an empty list when no prices are set.
             if(ComponentsPrices == null || ComponentsPrices.Count == 0)
-                return null;
+                return new List<CarComponentsEnum>();
             List<CarComponentsEnum> list = new List<CarComponentsEnum>();
             for (int i = 0; i < ComponentsPrices.Count; i++)
             {

@@ -89,8 +89,12 @@ public class GarageTests : GameTest
         scenes.SceneLoadingEvent += n => Note(events, "SceneLoadingEvent " + n);
         scenes.AfterSceneLoad += n => events.Add("AfterSceneLoad " + n);
         scenes.SceneDelayEvent += n => Note(events, "SceneDelayEvent " + n);
+        // A second request while the level loads behind the fader is dropped
+        scenes.AfterSceneLoad += n => scenes.FadeAndLoadScene(SceneNamesEnum.Garage);
         Assert.Equal("clicked Play\n", Do("click Play"));
-        Player.Wait(4);
+        Player.Wait(1.1f);
+        Assert.True(fader.blocksRaycasts);
+        Player.Wait(3);
 
         Assert.Equal(new[]
         {

@@ -185,6 +185,16 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void AfterARespawnOneFlipCountsOnce()
+    {
+        StartAlone();
+        Do("invoke CarSpawner SpawnVehicle");
+        Do("axis Vertical 1");
+        JumpOffTheDrop();
+        Assert.Equal(1, GameManager.Instance.StuntsDetector.SavedFlips.Single().Count);
+    }
+
+    [Fact]
     public void ASecondBackFlipKeepsItsNameAndSettingsAndTheBonusPaysBothJumps()
     {
         StartFromMain();
@@ -321,6 +331,21 @@ public class LevelTests : GameTest
         Do("click EngineMinus");
         Assert.Equal(138f, Vehicle.engine.maxPower, 3);
         Assert.Contains("text EngineGrade: Engine 3", Do("show"));
+
+        // A car with no upgrade prices spawns at grade 0 and the texts follow it
+        ScriptableObjects.CarProperties jeep = GarageAssets.Cars.carProperties[0];
+        var prices = jeep.ComponentsPrices;
+        jeep.ComponentsPrices = new List<VehicleUpgradePrices>();
+        try
+        {
+            Do("invoke CarSpawner SpawnVehicle");
+            Player.Wait(0.5f);
+            Assert.Contains("text EngineGrade: Engine 0", Do("show"));
+        }
+        finally
+        {
+            jeep.ComponentsPrices = prices;
+        }
     }
 
     [Fact]

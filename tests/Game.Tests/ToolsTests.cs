@@ -25,10 +25,11 @@ public class ToolsTests : GameTest
         MeshRenderer combined = Get<MeshRenderer>("MeshOptimizer");
         Assert.True(combined.enabled);
 
-        Do("active OptimizedA true");
-        MeshRenderer part = Get<MeshRenderer>("OptimizedA");
+        // The parts that Start merged and deactivated come back
         Assert.Contains("invoked", Do("invoke MeshOptimizer ShowMeshes"));
+        MeshRenderer part = Get<MeshRenderer>("OptimizedA");
         Assert.True(part.enabled);
+        Assert.NotNull(Player.Find("OptimizedB"));
         Assert.False(combined.enabled);
         Do("invoke MeshOptimizer HideMeshes");
         Assert.False(part.enabled);
@@ -98,6 +99,16 @@ public class ToolsTests : GameTest
         Do("invoke ManSpawner LoadPose");
         Assert.Equal(armWas, arm.localRotation);
         Assert.Equal(headWas, head.localRotation);
+    }
+
+    [Fact]
+    public void ASleepyRigidbodyAddedBeforeFindRigidbodyFindsItsBody()
+    {
+        GameObject piece = new GameObject("Plank");
+        piece.AddComponent<BoxCollider>();
+        Rigidbody body = piece.AddComponent<Rigidbody>();
+        piece.AddComponent<SleepyRigidbody>().Wakeup(null);
+        Assert.True(body.useGravity);
     }
 
     [Fact]

@@ -16,6 +16,12 @@ namespace UnityEngine
                 if (c.owner == this && c.root == routine) c.done = true;
         }
 
+        public void StopAllCoroutines()
+        {
+            foreach (var c in Host.Coroutines)
+                if (c.owner == this) c.done = true;
+        }
+
         public void Invoke(string methodName, float time)
         {
             Host.Invokes.Add((this, methodName, Time.now + time));
