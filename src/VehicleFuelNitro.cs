@@ -14,13 +14,11 @@ public class VehicleFuelNitro : MonoBehaviour
     {
         if (vehicleController == null)
             vehicleController = GetComponent<VehicleController>();
-        if (itemsDetector == null)
-            itemsDetector = GetComponent<ItemsDetector>();
     }
 
     private void OnEnable()
     {
-        // OnEnable runs before Start, so the detector is looked up here too
+        // OnEnable runs before Start, so the detector is looked up here
         if (itemsDetector == null)
             itemsDetector = GetComponent<ItemsDetector>();
         // subscribe to event when item is dropped by the vehicle
