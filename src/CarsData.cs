@@ -29,8 +29,8 @@ class Compare : IEqualityComparer<CarsData>
         return x.CarType == y.CarType;
     }
 
-    public int GetHashCode(CarsData codeh)
+    public int GetHashCode(CarsData obj)
     {
-        return codeh.CarType.GetHashCode();
+        return obj.CarType.GetHashCode();
     }
 }

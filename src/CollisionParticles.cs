@@ -19,11 +19,11 @@ public class CollisionParticles : MonoBehaviour, ICollisionAction
     {
         var velocity = Vector3.Magnitude(collider.attachedRigidbody.velocity);
         if (velocity  > velosityThreshold) {
-            var simulationSpeed = particleSystem.main;
-            var multiplier = simulationSpeed.startSpeed;
+            var mainModule = particleSystem.main;
+            var startSpeed = mainModule.startSpeed;
             // Impact speed capped at 10 so very fast hits do not explode the effect.
-            multiplier.curveMultiplier = Mathf.Clamp(velocity,0,10);
-            simulationSpeed.startSpeed = multiplier;
+            startSpeed.curveMultiplier = Mathf.Clamp(velocity,0,10);
+            mainModule.startSpeed = startSpeed;
             particleSystem.Play();
         }
         

@@ -123,7 +123,7 @@ public class ConsumableItemsSystem : MonoBehaviour
 
         // Prefers an inactive pooled item that already has the wanted type, so nothing needs
         // reconfiguring.
-        var result = PoolList.FirstOrDefault(cw => cw.ItemTypeEnum == typeSetter.ItemTypeEnum && !cw.gameObject.activeInHierarchy);
+        var result = PoolList.FirstOrDefault(item => item.ItemTypeEnum == typeSetter.ItemTypeEnum && !item.gameObject.activeInHierarchy);
         if (result != null)
         {
             result.SetItemTypeLink = typeSetter;
@@ -135,7 +135,7 @@ public class ConsumableItemsSystem : MonoBehaviour
 
         // Otherwise it reuses any inactive item and retypes it from the container's prefab. This
         // throws when the pool is exhausted.
-        result = PoolList.FirstOrDefault(cw => !cw.gameObject.activeInHierarchy);
+        result = PoolList.FirstOrDefault(item => !item.gameObject.activeInHierarchy);
         result.transform.position = typeSetter.transform.position;
         result.transform.rotation = typeSetter.transform.rotation;
         result.gameObject.SetActive(true);
@@ -190,11 +190,11 @@ public class ConsumableItemsSystem : MonoBehaviour
         {
             // Scans a window of CheckRange points on each side of the last visible point, clamped
             // to valid indices. With index 15 and range 10 it checks 5..24.
-            int firstCheck = lastActiveItemIndex + CheckRange;
-            firstCheck = Mathf.Clamp(firstCheck, lastActiveItemIndex, children.Count);
-            int lastCheck = lastActiveItemIndex - CheckRange;
-            lastCheck = Mathf.Clamp(lastCheck, 0, lastActiveItemIndex);
-            for (int i = lastCheck; i < firstCheck; i++)
+            int checkEnd = lastActiveItemIndex + CheckRange;
+            checkEnd = Mathf.Clamp(checkEnd, lastActiveItemIndex, children.Count);
+            int checkStart = lastActiveItemIndex - CheckRange;
+            checkStart = Mathf.Clamp(checkStart, 0, lastActiveItemIndex);
+            for (int i = checkStart; i < checkEnd; i++)
             {
                 SetItemType target = SetTypeList[i];
                 if (target.SpawnedObjDetails.IsPickedUp == false)

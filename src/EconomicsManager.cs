@@ -155,7 +155,7 @@ public class EconomicsManager : MonoBehaviour
         float[] restDenominations = new float[DenominationList.Count];
         // Reorders DenominationList itself by ascending Value, so later index reads anywhere see
         // the sorted order.
-        DenominationList = DenominationList.OrderBy(arg1 => arg1.Value).ToList();
+        DenominationList = DenominationList.OrderBy(denomination => denomination.Value).ToList();
 
         // When the rest is below even the smallest value, all zeros are returned.
         if (Mathf.Abs(rest) < DenominationList[0].Value)

@@ -49,11 +49,11 @@ public class FlipControl
                 timer -= Time.deltaTime;
                 if (timer <= 0)
                 {
-                    float input = this.input.VerticalInput * FlipForce;
+                    float flipTorque = input.VerticalInput * FlipForce;
                     
                     // Torque acts about the car's right axis, and positive input pitches the nose
                     // down.
-                    rb.AddTorque(rb.transform.right * input * -1 * Time.deltaTime, ForceMode.Acceleration);
+                    rb.AddTorque(rb.transform.right * flipTorque * -1 * Time.deltaTime, ForceMode.Acceleration);
                 }
             }
         }

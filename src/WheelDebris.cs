@@ -35,9 +35,9 @@ public class WheelDebris : MonoBehaviour
             var emission = debris.emission;
             emission.rateOverTimeMultiplier = forceMultiplier;
 
-            var sizeMainModule = debris.main;
+            var mainModule = debris.main;
             // Start speed is force/1000, so 2000 gives 2, capped at 6.
-            sizeMainModule.startSpeed = Mathf.Clamp(wheelController.forwardFriction.force / 1000, 0, 6);
+            mainModule.startSpeed = Mathf.Clamp(wheelController.forwardFriction.force / 1000, 0, 6);
         }
         else
         {
