@@ -77,7 +77,6 @@ public class CameraManager : MonoBehaviour
 
     IEnumerator OnSceneLoading(SceneNamesEnum name)
     {
-        SceneNamesEnum sceneName = name;
         yield return null;
     }
 
@@ -108,8 +107,6 @@ public class CameraManager : MonoBehaviour
                 if (target)
                 {
                     Vector3 v3 = target.position + offset;
-
-                    float distance = Mathf.Abs(transform.position.z - v3.z);
 
                     // Keep x as it is, because Update owns the x axis for zoom.
                     v3.x = transform.position.x;

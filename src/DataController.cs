@@ -55,8 +55,7 @@ public class DataController : MonoBehaviour
         {
             List<CarsData> newVehiclesData = new List<CarsData>();
             FillVehcleContainer(newVehiclesData);
-            List<CarsData> differenceVehiclesData = GameData.VehiclesData.Union(newVehiclesData).Distinct(new Compare()).ToList();
-            GameData.VehiclesData = differenceVehiclesData;
+            GameData.VehiclesData = GameData.VehiclesData.Union(newVehiclesData).Distinct(new Compare()).ToList();
         }
 
 

@@ -43,10 +43,9 @@ public class EconomicsManager : MonoBehaviour
         float denominationTotal = 0;
         for (int i = 0; i < DenominationList.Count; i++)
         {
-            float amount = 0;
             // Example: Reward 100000, Value 100 and Percent 0.3 give 1000 coins, so Amount 300,
             // worth 30000.
-            amount = Reward / DenominationList[i].Value;
+            float amount = Reward / DenominationList[i].Value;
             // Writes Amount into the shared Denomination objects that CoinDispenser also reads.
             DenominationList[i].Amount = Mathf.Round(amount * DenominationList[i].Percent);
             // Totals come from the rounded amounts, so sum can differ from Reward.

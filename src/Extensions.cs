@@ -23,8 +23,6 @@ public static class Extensions
     public static float GetNegativeEulerAngles(float eulerAngle)
     {
         // Example: 270 becomes -90. Exactly 180 stays 180.
-        float value = eulerAngle > 180 ? eulerAngle - 360 : eulerAngle;
-        eulerAngle = value;
-        return value;
+        return eulerAngle > 180 ? eulerAngle - 360 : eulerAngle;
     }
 }

@@ -10,8 +10,6 @@ public class MeshDeformablePlants : MeshDeformable
     {
         Vector3 velocity = vertexVelocities[i];
 
-        Vector3 displacement = displacedVertices[i] - originalVertices[i];
-        displacement *= uniformScale;
         velocity *= 1f - damping * Time.deltaTime;
         vertexVelocities[i] = velocity;
         displacedVertices[i] += velocity * (Time.deltaTime / uniformScale);
@@ -30,7 +28,7 @@ public class MeshDeformablePlants : MeshDeformable
 
             // Force grows as the vertex nears the point; a zero distance divides by zero, and the
             // clamp limits the result to 0..100 per second before deltaTime.
-            float dis = Mathf.Clamp(8f * force * (springForce / (forceDiv * (displaceVector).sqrMagnitude)) - forceDiv,  0, 100) * Time.deltaTime ;
+            float dis = Mathf.Clamp(8f * force * (springForce / (forceDiv * displaceVector.sqrMagnitude)) - forceDiv,  0, 100) * Time.deltaTime ;
             displacedVertices[verticesToDisplace[i]] -= Vector3.up * dis;
         }
         

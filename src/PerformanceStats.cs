@@ -61,8 +61,6 @@ public class PerformanceStats : MonoBehaviour
 
     public void TestFPS()
     {
-        var frameTime = avgUpdateTime;
-
         ApplySettings();
     }
 }

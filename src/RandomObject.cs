@@ -32,13 +32,13 @@ public class RandomObject : MonoBehaviour
     private void HideObj()
     {
         // With chance 0.5 about half of the instances are hidden.
-        var rand = Random.Range(0f, 1f) < chanceToBeHidden ? 1 : 0;
+        bool rand = Random.Range(0f, 1f) < chanceToBeHidden;
         // Cars below VehicleLevelToVisible never see this object.
-        if ((GameManager.Instance.CurrentVehicleProperties.Upgrades.CurrentCarLevel < VehicleLevelToVisible ? 1 : 0) != 0) {
+        if (GameManager.Instance.CurrentVehicleProperties.Upgrades.CurrentCarLevel < VehicleLevelToVisible) {
             gameObject.SetActive(false);
         }
 
-        if (rand != 0) {
+        if (rand) {
             gameObject.SetActive(false);
         }
     }

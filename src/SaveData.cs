@@ -31,9 +31,7 @@ public class SaveData : MonoBehaviour
             string json = File.ReadAllText(path);
             // JsonUtility fills only public or serialized fields; unknown keys are ignored and
             // missing ones keep defaults.
-            DataContainer container = JsonUtility.FromJson<DataContainer>(json);
-
-            return container;
+            return JsonUtility.FromJson<DataContainer>(json);
         }
         // Returns null when no save file exists, so callers must create fresh data.
         return null;

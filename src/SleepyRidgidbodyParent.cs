@@ -119,10 +119,8 @@ public class SleepyRidgidbodyParent : MonoBehaviour
         if (GameManager.Instance != null &&
             GameManager.Instance.CurrentVehicleProperties != null)
         {
-            {
-                return Vector3.Distance(position,
-                    GameManager.Instance.CurrentVehicleProperties.CurrentCar.transform.position) < cullDistance;
-            }
+            return Vector3.Distance(position,
+                GameManager.Instance.CurrentVehicleProperties.CurrentCar.transform.position) < cullDistance;
         }
         else
         {

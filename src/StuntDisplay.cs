@@ -46,7 +46,7 @@ public class StuntDisplay : MonoBehaviour
         currentCar = GameManager.Instance.Spawner.currentCar.transform;
         // With a 1920x1080 canvas the offset is (960, 240), so a car at the viewport centre lands
         // at (0, 300).
-        uiOffset = new Vector2((float)canvas.pixelRect.width / 2, (float)canvas.pixelRect.height / 2) - new Vector2(0, 300);
+        uiOffset = new Vector2(canvas.pixelRect.width / 2, canvas.pixelRect.height / 2) - new Vector2(0, 300);
 
     }
 

@@ -90,7 +90,6 @@ namespace UI.Garage
             DataController dc = DataController.Instance;
             CarsEnum carType = upgradePanel.carSwitcher.carType;
             int grade = dc.GetCarComponentGrade(component, carType);
-            CarProperties props = dc.GetCurrentCarProperties();            
             return EconomicsManager.Instance.BuyUpgrade(grade, component);
         }
         public void OpenUpgradeDialog(int grade)
