@@ -14,7 +14,7 @@ namespace LevelScene
         public CarsEnum       carType;
         public GameObject     currentCar;
 
-        private Vector3 spawnRotation = new Vector3(0f, 0f, 0f);
+        private Vector3 spawnRotation = Vector3.zero;
 
         [SerializeField] private ScriptableObjects.CarsPropertiesScriptableObject carProps;
 
