@@ -3,7 +3,7 @@ using System.Reflection;
 using Polybrush;
 using UnityEngine;
 
-// The level's editor tools and debug helpers (job 18), reached with invoke, inspect and active. They
+// The level's editor tools and debug helpers, reached with invoke, inspect and active. They
 // stand at the end of the flat ground, z 130..150.
 public static class EditorTools
 {

@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 
-// Scenery that reacts to the car, the app's helpers and the gyro cameras (jobs 15, 16), added at the
+// Scenery that reacts to the car, the app's helpers and the gyro cameras, added at the
 // end of each scene's builder. Level scenery stands beside the road at x = 0, z 20..140.
 public static class Scenery
 {

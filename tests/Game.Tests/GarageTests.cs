@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 7: the Main and Garage scenes as the program builds them.
+// The Main and Garage scenes as the program builds them.
 public class GarageTests : GameTest
 {
     string SavePath => Path.Combine(DataPath, "data.json");

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 8 to 14 and 17: the level as the program builds it, played alone or from Main's Play.
+// The level as the program builds it, played alone or from Main's Play.
 public class LevelTests : GameTest
 {
     string SavePath => Path.Combine(DataPath, "data.json");

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 19: the helpers the game calls as a library, the mesh weld with its normals, and the save file.
+/// The helpers the game calls as a library, the mesh weld with its normals, and the save file.
 /// </summary>
 public class LibraryTests : GameTest
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 15 and 16: the scenery that reacts to the car, the app's quit and analytics.
+// The scenery that reacts to the car, the app's quit and analytics.
 public class SceneryTests : GameTest
 {
     static Transform Car => GameManager.Instance.CurrentVehicleProperties.CurrentCar.transform;

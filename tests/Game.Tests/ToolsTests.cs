@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 18: the editor tools, run through the level's objects with invoke, as the editor's buttons do.
+// The editor tools, run through the level's objects with invoke, as the editor's buttons do.
 public class ToolsTests : GameTest
 {
     public ToolsTests()
